@@ -5,8 +5,10 @@ using System.Linq;
 using System.Text;
 using System.Web;
 using System.Web.Services;
+using VALRELIO.Runtime.Common;
 using VALRELIO.Runtime.Common.Logging;
 using VALRELIO.Services.FileExchange;
+using VALRELIO.Services.FileExchange.Model;
 
 
 namespace VALRELIO.Services.FileExchange

@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="FilePackageCategory.asmx.cs" Class="VALRELIO.Services.FileExchange.FilePackageCategoryService" %>

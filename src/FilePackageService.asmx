@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="FilePackageService.asmx.cs" Class="VALRELIO.Services.FileExchange.FilePackageService" %>
