@@ -110,8 +110,14 @@ namespace VALRELIO.Services.FileExchange.DAO
                     r => new FilePackageInfo { PackageID = packageID, PackageName = r[0] as string, AppID = r[1] as string, FromUserID = Convert.ToInt64(r[2]) }, packageID).FirstOrDefault();
                 if (packageInfo != null && listAllContent)
                 {
-                    packageInfo.Targets = SqliteHelper.Query(conn, "SELECT t.*, group_concat(u.UserID) AS UsersID, group_concat(u.UserName) AS UsersName FROM FilePackageTarget t " +
-                        "LEFT JOIN FilePackageTargetUser u ON u.TargetID = t.TargetID WHERE t.PackageID = ? GROUP BY t.TargetID ORDER BY t.DispOrder", ReadTarget, packageID);
+                    packageInfo.Targets = SqliteHelper.Query(conn, "SELECT * FROM FilePackageTarget WHERE PackageID = ? ORDER BY DispOrder", ReadTarget, packageID);
+                    foreach (FilePackageTargetInfo target in packageInfo.Targets)
+                    {
+                        List<string[]> users = SqliteHelper.Query(conn, "SELECT UserID, UserName FROM FilePackageTargetUser WHERE TargetID = ? ORDER BY rowid",
+                                                                  r => new[] { r[0].ToString(), r[1] as string }, target.TargetID);
+                        target.UsersID = string.Join(",", users.Select(user => user[0]));
+                        target.UsersName = string.Join(",", users.Select(user => user[1]));
+                    }
                     packageInfo.Folders = GetFolders(conn, packageID, null);
                     packageInfo.Files = GetFiles(conn, packageID, null);
                 }
@@ -229,9 +235,7 @@ namespace VALRELIO.Services.FileExchange.DAO
                 OrgName = r["OrgName"] as string,
                 IsTrustPlat = Convert.ToBoolean(r["IsTrustPlat"]),
                 IsTrustPlatNotified = Convert.ToBoolean(r["IsTrustPlatNotified"]),
-                DispOrder = Convert.ToInt32(r["DispOrder"]),
-                UsersID = r["UsersID"] as string,
-                UsersName = r["UsersName"] as string
+                DispOrder = Convert.ToInt32(r["DispOrder"])
             };
         }
     }
