@@ -94,35 +94,38 @@ namespace VALRELIO.Services.FileExchange.DAO
 
         internal List<FilePackageInfo> GetPackageList(string sql, bool listAllContent, params object[] values)
         {
-            List<string> packageIDs;
             using (SqliteConnection conn = SqliteHelper.Open())
             {
-                packageIDs = SqliteHelper.Query(conn, sql, r => r.GetString(0), values);
+                return SqliteHelper.Query(conn, sql, r => r.GetString(0), values).ConvertAll(packageID => GetPackageContent(conn, packageID, listAllContent));
             }
-            return packageIDs.ConvertAll(packageID => GetPackageContent(packageID, listAllContent));
         }
 
         public FilePackageInfo GetPackageContent(string packageID, bool listAllContent)
         {
             using (SqliteConnection conn = SqliteHelper.Open())
             {
-                FilePackageInfo packageInfo = SqliteHelper.Query(conn, "SELECT PackageName, AppID, FromUserID FROM FilePackage WHERE PackageID = ?",
-                    r => new FilePackageInfo { PackageID = packageID, PackageName = r[0] as string, AppID = r[1] as string, FromUserID = Convert.ToInt64(r[2]) }, packageID).FirstOrDefault();
-                if (packageInfo != null && listAllContent)
-                {
-                    packageInfo.Targets = SqliteHelper.Query(conn, "SELECT * FROM FilePackageTarget WHERE PackageID = ? ORDER BY DispOrder", ReadTarget, packageID);
-                    foreach (FilePackageTargetInfo target in packageInfo.Targets)
-                    {
-                        List<string[]> users = SqliteHelper.Query(conn, "SELECT UserID, UserName FROM FilePackageTargetUser WHERE TargetID = ? ORDER BY rowid",
-                                                                  r => new[] { r[0].ToString(), r[1] as string }, target.TargetID);
-                        target.UsersID = string.Join(",", users.Select(user => user[0]));
-                        target.UsersName = string.Join(",", users.Select(user => user[1]));
-                    }
-                    packageInfo.Folders = GetFolders(conn, packageID, null);
-                    packageInfo.Files = GetFiles(conn, packageID, null);
-                }
-                return packageInfo;
+                return GetPackageContent(conn, packageID, listAllContent);
             }
+        }
+
+        private static FilePackageInfo GetPackageContent(SqliteConnection conn, string packageID, bool listAllContent)
+        {
+            FilePackageInfo packageInfo = SqliteHelper.Query(conn, "SELECT PackageName, AppID, FromUserID FROM FilePackage WHERE PackageID = ?",
+                r => new FilePackageInfo { PackageID = packageID, PackageName = r[0] as string, AppID = r[1] as string, FromUserID = Convert.ToInt64(r[2]) }, packageID).FirstOrDefault();
+            if (packageInfo != null && listAllContent)
+            {
+                packageInfo.Targets = SqliteHelper.Query(conn, "SELECT * FROM FilePackageTarget WHERE PackageID = ? ORDER BY DispOrder", ReadTarget, packageID);
+                foreach (FilePackageTargetInfo target in packageInfo.Targets)
+                {
+                    List<string[]> users = SqliteHelper.Query(conn, "SELECT UserID, UserName FROM FilePackageTargetUser WHERE TargetID = ? ORDER BY rowid",
+                                                              r => new[] { r[0].ToString(), r[1] as string }, target.TargetID);
+                    target.UsersID = string.Join(",", users.Select(user => user[0]));
+                    target.UsersName = string.Join(",", users.Select(user => user[1]));
+                }
+                packageInfo.Folders = GetFolders(conn, packageID, null);
+                packageInfo.Files = GetFiles(conn, packageID, null);
+            }
+            return packageInfo;
         }
 
         public FolderInfo GetFolderContent(string folderID, bool listAllContent)
