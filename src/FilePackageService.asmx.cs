@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Security;
 using System.Text;
 using System.Web;
 using System.Web.Services;
@@ -374,19 +375,19 @@ namespace VALRELIO.Services.FileExchange
             foreach (FileRecordInfo item in fileRecordList)
             {
                 sb.Append("<record timeStamp=\"" + item.OperationTime.ToString() + "\"  recordType =\"" + item.RecordObjectType + "\"  userID=\"" + item.OperatorUserID +
-                        "\"  userName=\"" + item.OperatorUserName + "\"  oprate=\"" + item.OperationType + "\"  ip=\"" + item.CustomUploadIP + "\"");
+                        "\"  userName=\"" + SecurityElement.Escape(item.OperatorUserName) + "\"  oprate=\"" + item.OperationType + "\"  ip=\"" + item.CustomUploadIP + "\"");
                 if (item.RecordObjectType == 1)
                 {
-                    sb.Append("  packageID=\"" + item.PackageID + "\"   packageName =\"" + item.PackageName + "\" >");
+                    sb.Append("  packageID=\"" + item.PackageID + "\"   packageName =\"" + SecurityElement.Escape(item.PackageName) + "\" >");
 
                 }
                 else if (item.RecordObjectType == 2)
                 {
-                    sb.Append("  folderID=\"" + item.FolderID + "\"   folderName =\"" + item.FolderName + "\" >");
+                    sb.Append("  folderID=\"" + item.FolderID + "\"   folderName =\"" + SecurityElement.Escape(item.FolderName) + "\" >");
                 }
                 else if (item.RecordObjectType == 3)
                 {
-                    sb.Append("  fileID=\"" + item.FileID + "\"   fileName =\"" + item.FileName + "\" >");
+                    sb.Append("  fileID=\"" + item.FileID + "\"   fileName =\"" + SecurityElement.Escape(item.FileName) + "\" >");
                 }
                 sb.Append("</record>");
             }
