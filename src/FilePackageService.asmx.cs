@@ -214,12 +214,12 @@ namespace VALRELIO.Services.FileExchange
             try
             {
                 IFilePackage target = FileExchangeFactoty.GetFilePackage();
-                List<FilePackageInfo> packageListInbox = target.GetOutboxPackageList(fromUser, appID, listAllContent);
-                if (packageListInbox.Count > 0)
+                List<FilePackageInfo> packageListOutbox = target.GetOutboxPackageList(fromUser, appID, listAllContent);
+                if (packageListOutbox.Count > 0)
                 {
                     sbPackageXml.Append("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
                     sbPackageXml.Append("<result>");
-                    foreach (FilePackageInfo item in packageListInbox)
+                    foreach (FilePackageInfo item in packageListOutbox)
                     {
                         sbPackageXml.Append(Xml.SerializeToXmlStr<FilePackageInfo>(item, true));
 
