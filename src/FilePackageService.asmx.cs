@@ -146,7 +146,7 @@ namespace VALRELIO.Services.FileExchange
                 IFilePackage target = FileExchangeFactoty.GetFilePackage();                
                 ret = target.Delete(packageID);
 
-                log.WriteTraceLog(LogLevel.Message, m => m("文件交换服务   发送者删除文件包：packageInfoXml={0},ret={1}",
+                log.WriteTraceLog(LogLevel.Message, m => m("文件交换服务   发送者删除文件包：packageID={0},ret={1}",
                                                             packageID, ret));
 
             }
